@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Concurrent;
 using System.IO.Ports;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -9,6 +13,36 @@ namespace VelviTra.Tests
 {
     public class WindowTests
     {
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        /// <summary>
+        /// Runs a window test on one thread shared by all of them: Mono's WinForms pumps a
+        /// window's messages only on the thread that first used it.
+        /// </summary>
+        internal static void OnUiThread(Action test)
+        {
+            if (!ui.IsAlive) {
+                ui.Start();
+            }
+            ExceptionDispatchInfo failure = null;
+            using (var done = new ManualResetEventSlim()) {
+                work.Add(() => {
+                    try { test(); }
+                    catch (Exception ex) { failure = ExceptionDispatchInfo.Capture(ex); }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            failure?.Throw();
+        }
+
+        static readonly Thread ui = new Thread(() => {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            foreach (var action in work.GetConsumingEnumerable()) {
+                action();
+            }
+        }) { IsBackground = true };
+
         internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
@@ -31,16 +65,18 @@ namespace VelviTra.Tests
         [Fact]
         public void MainWindowIsBuiltFromItsResources()
         {
-            using (var form = new FormMain()) {
-                var tabs = Find<TabControl>(form, "tabControl");
-                Assert.Equal(new[] { "Configuration", "Update" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
-                Assert.Equal("Connect", Find<CheckBox>(form, "checkBoxConnect").Text);
-                AssertLaidOut(form);
-                foreach (TabPage page in tabs.TabPages) {
-                    AssertLaidOut(page);
-                    AssertLaidOut(page.Controls.Cast<Control>().Single());
+            OnUiThread(() => {
+                using (var form = new FormMain()) {
+                    var tabs = Find<TabControl>(form, "tabControl");
+                    Assert.Equal(new[] { "Configuration", "Update" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+                    Assert.Equal("Connect", Find<CheckBox>(form, "checkBoxConnect").Text);
+                    AssertLaidOut(form);
+                    foreach (TabPage page in tabs.TabPages) {
+                        AssertLaidOut(page);
+                        AssertLaidOut(page.Controls.Cast<Control>().Single());
+                    }
                 }
-            }
+            });
         }
 
         [Fact]
@@ -49,16 +85,18 @@ namespace VelviTra.Tests
             var cfg = new PELDEVEXCommPort.COMM_PORT_CONFIGURATION {
                 BaudRate = 9600, Parity = Parity.None, DataBits = 8, StopBits = StopBits.One
             };
-            using (var form = new FormCommSetup(cfg)) {
-                form.Show();
-                var rate = Find<ComboBox>(form, "comboBoxBitRate");
-                Assert.Equal("9600", rate.Text);
-                rate.SelectedItem = "230400";
-                Find<ComboBox>(form, "comboBoxParity").SelectedItem = "Even";
-                Find<ComboBox>(form, "comboBoxDataBits").SelectedItem = "7";
-                Find<ComboBox>(form, "comboBoxStopBits").SelectedItem = "Two";
-                Find<Button>(form, "buttonOk").PerformClick();
-            }
+            OnUiThread(() => {
+                using (var form = new FormCommSetup(cfg)) {
+                    form.Show();
+                    var rate = Find<ComboBox>(form, "comboBoxBitRate");
+                    Assert.Equal("9600", rate.Text);
+                    rate.SelectedItem = "230400";
+                    Find<ComboBox>(form, "comboBoxParity").SelectedItem = "Even";
+                    Find<ComboBox>(form, "comboBoxDataBits").SelectedItem = "7";
+                    Find<ComboBox>(form, "comboBoxStopBits").SelectedItem = "Two";
+                    Find<Button>(form, "buttonOk").PerformClick();
+                }
+            });
             Assert.Equal(230400, cfg.BaudRate);
             Assert.Equal(Parity.Even, cfg.Parity);
             Assert.Equal(7, cfg.DataBits);
