@@ -171,12 +171,12 @@ namespace VelviTra
             for (; length > 0; length--)
             {
                 // Addresses below 32 fill the attribute area. Addresses inside the 128 KiB window
-                // starting at the offset fill the data area. Any other address is skipped without
-                // reading its byte, so the reader falls behind, but the skipped bytes are never
-                // used.
+                // starting at the offset fill the data area. Any other address is skipped, but its
+                // byte is still read, so the bytes after it keep their own addresses.
+                var value = p.ReadByte();
                 if ((0x0000000000 <= address) && (address < ((uint)m_data.Attribute.Length)))
                 {
-                    m_data.Attribute[address] = p.ReadByte();
+                    m_data.Attribute[address] = value;
                 }
                 else
                 {
@@ -186,7 +186,7 @@ namespace VelviTra
                     var pd_high = pd_low + m_data.Data.Length;
                     if ((pd_low <= address) && (address < pd_high))
                     {
-                        m_data.Data[address - pd_low] = p.ReadByte();
+                        m_data.Data[address - pd_low] = value;
                     }
                 }
                 address++;
