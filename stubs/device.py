@@ -98,7 +98,11 @@ def serve(fd, device):
                     break  # wait for the rest of the data
                 data, rest = rest[:length], rest[length:]
             buf = rest
-            os.write(fd, (device.handle(cmd, param, data) + "\r").encode("ascii"))
+            try:
+                reply = device.handle(cmd, param, data)
+            except ValueError:  # a value that is not hex
+                reply = REFUSED
+            os.write(fd, (reply + "\r").encode("ascii"))
 
 
 def main():
