@@ -98,11 +98,7 @@ def serve(fd, device):
                     break  # wait for the rest of the data
                 data, rest = rest[:length], rest[length:]
             buf = rest
-            try:
-                reply = device.handle(cmd, param, data)
-            except ValueError:  # a value that is not hex
-                reply = REFUSED
-            os.write(fd, (reply + "\r").encode("ascii"))
+            os.write(fd, (device.handle(cmd, param, data) + "\r").encode("ascii"))
 
 
 def main():

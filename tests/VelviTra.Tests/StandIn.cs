@@ -33,16 +33,11 @@ namespace VelviTra.Tests
             }
         }
 
-        public PELDEVEXCommPort.COMM_PORT_CONFIGURATION Config()
-        {
-            return new PELDEVEXCommPort.COMM_PORT_CONFIGURATION {
-                PortName = Port, BaudRate = 9600, Parity = Parity.None, DataBits = 8, StopBits = StopBits.One
-            };
-        }
-
         public PELDEVEXCommPort Open()
         {
-            CommPort.Open(Config());
+            CommPort.Open(new PELDEVEXCommPort.COMM_PORT_CONFIGURATION {
+                PortName = Port, BaudRate = 9600, Parity = Parity.None, DataBits = 8, StopBits = StopBits.One
+            });
             return CommPort;
         }
 
