@@ -102,5 +102,16 @@ namespace VelviTra.Tests
             Assert.Equal(7, cfg.DataBits);
             Assert.Equal(StopBits.Two, cfg.StopBits);
         }
+
+        [Fact]
+        public void SettingsOnlyReadAreSavedAsTheirDefaults()
+        {
+            var settings = Properties.Settings.Default;
+            Assert.Equal("None", settings.Parity);
+            settings.Save();
+            settings.Reload();
+            Assert.Equal("None", settings.Parity);
+            Assert.Equal(8, settings.DataBits);
+        }
     }
 }
