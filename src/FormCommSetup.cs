@@ -56,21 +56,25 @@ namespace VelviTra
 
 
         /// <summary>
-        /// Fields are written one by one, so a parse error leaves earlier fields already changed.
-        /// The error is shown, but the dialog still closes with OK because of the button's
-        /// DialogResult.
+        /// Every field is parsed before any is written, so a parse error changes nothing. Only a
+        /// full parse closes the dialog with OK; after an error it stays open.
         /// </summary>
         private void buttonOk_Click(object sender, EventArgs e)
         {
             try {
-                m_portConf.BaudRate = int.Parse(comboBoxBitRate.Text);
-                m_portConf.Parity   = (System.IO.Ports.Parity)Enum.Parse(
+                var baudRate = int.Parse(comboBoxBitRate.Text);
+                var parity   = (System.IO.Ports.Parity)Enum.Parse(
                                         typeof(System.IO.Ports.Parity),
                                         comboBoxParity.Text);
-                m_portConf.DataBits = int.Parse(comboBoxDataBits.Text);
-                m_portConf.StopBits = (System.IO.Ports.StopBits)Enum.Parse(
+                var dataBits = int.Parse(comboBoxDataBits.Text);
+                var stopBits = (System.IO.Ports.StopBits)Enum.Parse(
                                         typeof(System.IO.Ports.StopBits),
                                         comboBoxStopBits.Text);
+                m_portConf.BaudRate = baudRate;
+                m_portConf.Parity   = parity;
+                m_portConf.DataBits = dataBits;
+                m_portConf.StopBits = stopBits;
+                DialogResult = DialogResult.OK;
             }
             catch (Exception ex) {
                 MessageBox.Show(ex.Message);
@@ -169,7 +173,6 @@ namespace VelviTra
             // buttonOk
             // 
             resources.ApplyResources(this.buttonOk, "buttonOk");
-            this.buttonOk.DialogResult = DialogResult.OK;
             this.buttonOk.Name = "buttonOk";
             this.buttonOk.UseVisualStyleBackColor = true;
             this.buttonOk.Click += new EventHandler(this.buttonOk_Click);

@@ -92,9 +92,22 @@ namespace VelviTra.Tests
                     Assert.Equal("9600", rate.Text);
                     rate.SelectedItem = "230400";
                     Find<ComboBox>(form, "comboBoxParity").SelectedItem = "Even";
-                    Find<ComboBox>(form, "comboBoxDataBits").SelectedItem = "7";
+                    var dataBits = Find<ComboBox>(form, "comboBoxDataBits");
+                    dataBits.Text = "x";
                     Find<ComboBox>(form, "comboBoxStopBits").SelectedItem = "Two";
+                    // A value that does not parse changes nothing and keeps the dialog open; the
+                    // timer closes the error's message box from inside its loop.
+                    using (var timer = new System.Windows.Forms.Timer { Interval = 100, Enabled = true }) {
+                        timer.Tick += (s, e) => {
+                            Application.OpenForms.Cast<Form>().Where(f => f != form).ToList().ForEach(f => f.Close());
+                        };
+                        Find<Button>(form, "buttonOk").PerformClick();
+                    }
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                    Assert.Equal(9600, cfg.BaudRate);
+                    dataBits.SelectedItem = "7";
                     Find<Button>(form, "buttonOk").PerformClick();
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
                 }
             });
             Assert.Equal(230400, cfg.BaudRate);
