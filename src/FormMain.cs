@@ -99,6 +99,7 @@ namespace VelviTra
             Properties.Settings.Default.Grade = (int)Globals.Global.Grade;
             Properties.Settings.Default.TabIndex = tabControl.SelectedIndex;
             Properties.Settings.Default.Save();
+            m_port.Close();
 
         }
 
@@ -181,6 +182,7 @@ namespace VelviTra
                     Properties.Settings.Default.DataBits = m_portConfig.DataBits;
                     Properties.Settings.Default.StopBits = m_portConfig.StopBits.ToString();
                 }
+                form.Dispose();
             }
             catch (Exception ex) {
                 MessageBox.Show(ex.Message);
