@@ -80,7 +80,7 @@ namespace VelviTra
                     sendCommand("p", buf);
                     showProgress(6);
                 } catch (Exception e) {
-                    return Properties.Resources.Ending + " : " + e.Message;
+                    return Properties.Resources.Erasing + " : " + e.Message;
                 }
 
                 //ブロック書き出しの指示

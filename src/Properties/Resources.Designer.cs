@@ -101,6 +101,15 @@ namespace VelviTra.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Erasing.
+        /// </summary>
+        internal static string Erasing {
+            get {
+                return ResourceManager.GetString("Erasing", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Ending.
         /// </summary>
         internal static string Ending {
